@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class Bullet : MonoBehaviour
+{
+    public Vector2 go_to_pos;
+    float speed;
+    Rigidbody2D rig;
+
+    private void Start()
+    {
+        rig = GetComponent<Rigidbody2D>();
+    }
+    private void FixedUpdate()
+    {
+        rig.velocity = Vector2.MoveTowards(transform.position, go_to_pos, (float)0.1);
+        Destroy(gameObject, (float)0.3);
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class Men : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}
