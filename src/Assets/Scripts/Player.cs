@@ -38,6 +38,8 @@ public class Player : MonoBehaviour
             {
                 elected_soldier.OffSelectedSpr();
             }
+            elected_build_enemy = build;
+            build_enemy_was_elected = true;
         }
         else
         {
@@ -45,7 +47,12 @@ public class Player : MonoBehaviour
             {
                 elected_soldier.OffSelectedSpr();
             }
+            elected_build = build;
+            build_was_elected = true;
         }
+        elected_soldier = null;
+        soldier_was_elected = false;
+        build.selected.gameObject.SetActive(true);
     }
     void TakeSoldier(Soldier soldier)
     {

@@ -87,6 +87,7 @@ public class Soldier : Destructible
         if(way_to_point.Count == 0)
         {
             SaveVariableMyPos();
+            transform.position = (Vector2)my_pos;
             transform.up = (Vector2)(go_to_pos - Vector2Int.CeilToInt(transform.position ));
             need_go = false;
             if (to_attack)
