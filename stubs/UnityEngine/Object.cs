@@ -159,6 +159,7 @@ namespace UnityEngine
             invokes.Clear();
             destroys.Clear();
             Input.held.Clear();
+            Input.button = -1;
             frames = 0;
             Time.time = 0;
         }
