@@ -41,7 +41,7 @@ namespace UnityEngine
                 k.gameObject = copy;
                 copy.components.Add(k);
             }
-            foreach (var child in from.transform.children.ToList()) Copy(child.gameObject, copy.transform);
+            foreach (var child in from.transform.children) Copy(child.gameObject, copy.transform);
             return copy;
         }
 
