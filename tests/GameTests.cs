@@ -43,6 +43,17 @@ public class GameTests
         Assert.Equal(new Vector2Int(3, 2), soldier.my_pos);
         Assert.Contains(new Vector2Int(3, 2), game.brain.busy_points);
         Assert.DoesNotContain(new Vector2Int(0, 0), game.brain.busy_points);
+
+        game.Run("click 3 4");
+        game.Run("wait 1.5");
+        game.Run("click 6 1");
+        for (int i = 0; i < 400; i++)
+        {
+            var from = (Vector2)soldier.transform.position;
+            game.Run("wait 0.02");
+            Assert.True(((Vector2)soldier.transform.position - from).magnitude < 0.03f);
+        }
+        Assert.Equal(new Vector2(6, 1), (Vector2)soldier.transform.position);
     }
 
     [Fact]
@@ -82,6 +93,31 @@ public class GameTests
         game.Run("wait 5");
         Assert.Equal(2, shooter.lvl);
         Assert.Equal(shooter.ranks[2], shooter.rank_spr_r.sprite);
+
+        game.Run("click 2 0");
+        for (int i = 0; i < 300; i++)
+        {
+            game.Run("wait 0.02");
+            Assert.Null(Object.FindObjectOfType<Bullet>());
+        }
+    }
+
+    [Fact]
+    public void AttackKeepsFiringWhileAFriendBlocksTheLine()
+    {
+        game.Run("click -2 -4");
+        game.Run("click 3 3");
+        game.Run("wait 12");
+        game.Run("click 0 0");
+        game.Run("click 4 4");
+        game.Run("wait 6");
+        bool flashed = false;
+        for (int i = 0; i < 100; i++)
+        {
+            game.Run("wait 0.02");
+            flashed |= game.soldiers[0].shot_sprite_renderer.gameObject.activeSelf;
+        }
+        Assert.True(flashed);
     }
 
     [Fact]

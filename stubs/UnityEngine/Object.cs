@@ -138,6 +138,8 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName, Time.time + time));
 
+        public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(v => v.target == this && v.method == methodName);
+
         public static void print(object message) => Console.WriteLine(message);
 
         internal void Send(string message) =>

@@ -92,6 +92,7 @@ public class Soldier : Destructible
             need_go = false;
             if (to_attack)
             {
+                to_attack = false;
                 shot.Invoke();
             }
         }
@@ -100,6 +101,7 @@ public class Soldier : Destructible
             if(Vector2Int.CeilToInt(transform.position) == way_to_point[0] + my_pos)
             {
                 way_to_point.Remove(way_to_point[0]);
+                need_go = false;
                 SaveVariableMyPos();
                 Invoke("GoToPoint", 0);
             }
@@ -123,6 +125,8 @@ public class Soldier : Destructible
     {
         Vector2Int distances;
         distances = go_to_pos - my_pos;
+        way_to_point.Clear();
+        CancelInvoke("GoToPoint");
 
         while(true)
         {
@@ -293,6 +297,10 @@ public class Soldier : Destructible
                 ray.transform.gameObject.GetComponentInParent<Destructible>().TakeDmg();
                 RankUp();
                 CreateBullet(ray.point);
+            }
+            else
+            {
+                Invoke("SimpleShot", rate_of_fire);
             }
         }
         else if(enemy.GetComponentInParent<Destructible>() != null)
