@@ -12,7 +12,7 @@ public class Bullet : MonoBehaviour
     }
     private void FixedUpdate()
     {
-        rig.position = Vector2.MoveTowards(transform.position, go_to_pos, (float)0.1);
-        Destroy(gameObject, (float)0.3);
+        rig.position = Vector2.MoveTowards(transform.position, go_to_pos, 0.1f);
+        Destroy(gameObject, 0.3f);
     }
 }

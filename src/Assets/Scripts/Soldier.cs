@@ -108,7 +108,7 @@ public class Soldier : Destructible
             else if(Vector2Int.CeilToInt(transform.position) != way_to_point[0] + Vector2Int.CeilToInt(transform.position))
             {
                 need_go = true;
-                transform.up = (Vector2)(way_to_point[0] + (Vector2)transform.position - (Vector2)transform.position);
+                transform.up = (Vector2)way_to_point[0];
                 Invoke("GoToPoint", 1);
             }
         }
@@ -199,11 +199,11 @@ public class Soldier : Destructible
                 CheckCanLVLUp();
                 break;
             case 1:
-                GiveExperiense((float)0.5);
+                GiveExperiense(0.5f);
                 CheckCanLVLUp();
                 break;
             case 2: 
-                GiveExperiense((float)0.25);
+                GiveExperiense(0.25f);
                 CheckCanLVLUp();
                 break;
             case 3:
@@ -250,7 +250,7 @@ public class Soldier : Destructible
                 rate_of_fire = 3 * (max_rate_of_fire / 4);
                 break;
             case 3:
-                rate_of_fire = 2 * (max_rate_of_fire / 4); ;
+                rate_of_fire = 2 * (max_rate_of_fire / 4);
                 break;
             case 4:
                 break;
@@ -360,7 +360,7 @@ public class Soldier : Destructible
     public void SetActiveTrueToShotSprite()
     {
         shot_sprite_renderer.gameObject.SetActive(true);
-        Invoke("SetActivefalseToShotSprite", (float)0.1);
+        Invoke("SetActivefalseToShotSprite", 0.1f);
     }
     public void SetActivefalseToShotSprite()
     {
