@@ -88,19 +88,18 @@ public class Player : MonoBehaviour
         if(way_to_point.Count != 0)
         {
             way_to_point.Clear();
-            foreach(Vector2 symvol in way_to_point)
+            foreach(Vector2 point in way_to_point)
             {
-                way_to_point.Remove(symvol);
+                way_to_point.Remove(point);
             }
         }
         if(arrows.Count > 0)
         {
-            int i = 0;
             while(arrows.Count > 0)
             {
-                GameObject hui = arrows[i];
-                arrows.Remove(hui);
-                Destroy(hui);
+                GameObject arrow = arrows[0];
+                arrows.Remove(arrow);
+                Destroy(arrow);
             }
         }
         if(goal != null)

@@ -285,10 +285,10 @@ public class Soldier : Destructible
                 break;
         }
     }
-    void ElectRay(int a, float length_X)
+    void ElectRay(int spread, float length_X)
     {
         SetActiveTrueToShotSprite();
-        int ray_index = UnityEngine.Random.Range(1, a + 1);
+        int ray_index = UnityEngine.Random.Range(1, spread + 1);
         RaycastHit2D ray = Physics2D.Raycast(ray_points[0].position, ray_points[ray_index].position - ray_points[0].position);
         if(ray.transform != null && ray.transform.gameObject.GetComponentInParent<Destructible>())
         {
